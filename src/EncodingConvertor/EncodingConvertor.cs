@@ -12,6 +12,9 @@ namespace EncodingConvertor
 		[STAThread]
 		static void Main(string[] args)
 		{
+			// Register code page encodings.
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+
 			// Validate.
 			if (args.Length<4)
 			{
