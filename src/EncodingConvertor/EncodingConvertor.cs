@@ -65,13 +65,13 @@ namespace EncodingConvertor
 					// Read from stream into buffer.
 					inputBytes = inputFile.Read(inputBuffer,0,inputBuffer.Length);
 	
-					if (inputBytes!=0)
+					// The last pass, when nothing more is read, flushes the decoder and encoder.
 					{				
 						// Convert the input data into the output encoding.
-						char[] chars = new char[decoder.GetCharCount(inputBuffer,0,inputBytes)];
-						decoder.GetChars(inputBuffer,0,inputBytes,chars,0);
-						byte[] convertedData = new byte[encoder.GetByteCount(chars,0,chars.Length,false)];
-						encoder.GetBytes(chars,0,chars.Length,convertedData,0,false);
+						char[] chars = new char[decoder.GetCharCount(inputBuffer,0,inputBytes,inputBytes==0)];
+						decoder.GetChars(inputBuffer,0,inputBytes,chars,0,inputBytes==0);
+						byte[] convertedData = new byte[encoder.GetByteCount(chars,0,chars.Length,inputBytes==0)];
+						encoder.GetBytes(chars,0,chars.Length,convertedData,0,inputBytes==0);
 		
 						// Write to ouput file.
 						outputFile.Write(convertedData,0,convertedData.Length);				
