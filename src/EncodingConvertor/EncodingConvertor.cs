@@ -43,17 +43,17 @@ namespace EncodingConvertor
 				Stream inputFile = new FileStream(args[0],FileMode.Open,FileAccess.Read);
 				
 				// Initialize Encoding.
-				Encoding inputEncodingInfo = Encoding.GetEncoding(args[1]);
+				Encoding inputEncoding = Encoding.GetEncoding(args[1]);
 				
 				// Open output stream.
 				Stream outputFile = new FileStream(args[2],FileMode.Create,FileAccess.Write);
 
 				// Initialize Encoding.
-				Encoding outputEncodingInfo = Encoding.GetEncoding(args[3]);
+				Encoding outputEncoding = Encoding.GetEncoding(args[3]);
 
 				// Keep state between buffers so multi-byte characters split across reads survive.
-				Decoder decoder = inputEncodingInfo.GetDecoder();
-				Encoder encoder = outputEncodingInfo.GetEncoder();
+				Decoder decoder = inputEncoding.GetDecoder();
+				Encoder encoder = outputEncoding.GetEncoder();
 				
 				// Set input buffer size to 8K.
 				byte[] inputBuffer = new byte[8192];
